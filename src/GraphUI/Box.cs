@@ -548,6 +548,9 @@ namespace GraphUI
                 {
                     attachedShapes.Remove(selectedShape);
                     selectedShape.AttachedToShape = null;
+                    // The items left are renumbered, so their arrows reorder from the right place.
+                    foreach (ShapeBase sB in attachedShapes)
+                        sB.AttachedToShapeIndex = attachedShapes.getShapeIndex(sB);
                     ChangeMinSize();
                 }
                 Invalidate();

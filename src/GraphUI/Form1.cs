@@ -934,9 +934,13 @@ namespace GraphUI
 			this.m_ConnControl.OperationReceived += new p2p.OperationReceivedEventHandler( OnOperationReceived );
 
 			InitializeComponent();
+			// Mono lays out a ToolStrip in the left panel as a row unless told to stack it.
+			this.toolStrip1.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
 			// Subscribed before newPage() below, so the key and drag handlers attached in
 			// OnPageCreated also reach the first page.
 			this.multiPageControl.OnPageCreatedChanged += new GraphLibrary.OnPageCreatedEventHandler(OnPageCreated);
+			this.sc = new ShapeControl.ShapeControl();
+			this.sc.OnShapeAdd += new OnShapeAddEventHandler(sc_OnShapeAdd);
 
 
 			// The splash runs its own modal loop on a separate thread while this thread sleeps
@@ -1209,8 +1213,8 @@ namespace GraphUI
 
 		private void OnConnectionChanged( Object sender, ConnectionChangedEventArgs e )
 		{
-			// The role is appended to the status text only in the Disconnected state.
-			if ( this.m_ConnControl.connectionState == ConnectionState.Disconnected)
+			// The role is appended to the status text only in the Connected state.
+			if ( this.m_ConnControl.connectionState == ConnectionState.Connected)
 			{
 				this.statusBarPanel3.Text = e.StateText + " as " + 
 					this.m_ConnControl.role.ToString();
@@ -1220,12 +1224,11 @@ namespace GraphUI
 				this.statusBarPanel3.Text = e.StateText;
 			}
 
-			// Connected and InProgress have their own cases, and every other state falls to
-			// default. In default, a MasterClient loses Open and Save As but gains Update from
-			// Server.
+			// Disconnected and InProgress have their own cases, and Connected falls to default.
+			// In default, a MasterClient loses Open and Save As but gains Update from Server.
 			switch( this.m_ConnControl.connectionState )
 			{
-				case ConnectionState.Connected:
+				case ConnectionState.Disconnected:
 					this.multiPageControl.ActivePage.Enabled = true;
 					this.menuItem16.Enabled = false;
 					this.menuItem9.Enabled = true;
@@ -1323,7 +1326,7 @@ namespace GraphUI
 
 		private void activeGraphControl_KeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.Modifiers == Keys.Delete)
+			if (e.KeyCode == Keys.Delete)
 			{
 				multiPageControl.ActivePage.OnDelete(sender, e);
 			}

@@ -60,7 +60,7 @@ namespace GraphUI
         {
             SetTitle(s);
             GraphLibrary.OnShapePropChangeEventArgs ce = new GraphLibrary.OnShapePropChangeEventArgs();
-            ce.RemoteSetMethod = "RemoteSetText";
+            ce.RemoteSetMethod = "RemoteSetTitle";
             ce.PValue = s;
             OnShapePropChange(this, ce);
         }

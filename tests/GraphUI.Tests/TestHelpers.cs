@@ -1,0 +1,91 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GraphLibrary;
+using GraphUI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GraphUI.Tests
+{
+	/// <summary>
+	/// Drives the program as a user would: Form1's own handlers, mouse events on a page, and
+	/// Windows Forms events pumped until they arrive.
+	/// </summary>
+	static class UI
+	{
+		private static Form1 m_form;
+
+		/// <summary>
+		/// One Form1, built as Main builds it, for the tests that need the whole window.
+		/// </summary>
+		public static Form1 Form
+		{
+			get
+			{
+				if (m_form == null)
+				{
+					UseFormsContext();
+					m_form = new Form1();
+				}
+				return m_form;
+			}
+		}
+
+		public static void UseFormsContext()
+		{
+			if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
+				SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+		}
+
+		public static object Call(object target, string method, params object[] args)
+		{
+			Type t = target.GetType();
+			while (t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) == null)
+				t = t.BaseType;
+			return t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly).Invoke(target, args);
+		}
+
+		public static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+		}
+
+		public static void Click(object form, string handler)
+		{
+			Call(form, handler, form, EventArgs.Empty);
+		}
+
+		public static void ToolBar(Form1 form, string toolBar, string button, string handler)
+		{
+			Call(form, handler, form, new ToolBarButtonClickEventArgs(Field<ToolBarButton>(form, button)));
+		}
+
+		public static void Mouse(Page page, string what, int x, int y, int clicks = 1)
+		{
+			Call(page, "OnMouse" + what, new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0));
+		}
+
+		public static void Drag(Page page, int x1, int y1, int x2, int y2)
+		{
+			Mouse(page, "Down", x1, y1);
+			Mouse(page, "Move", (x1 + x2) / 2, (y1 + y2) / 2);
+			Mouse(page, "Move", x2, y2);
+			Mouse(page, "Up", x2, y2);
+		}
+
+		public static void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!condition() && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			Assert.True(condition(), "timed out");
+		}
+	}
+}
