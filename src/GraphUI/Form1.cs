@@ -1235,7 +1235,7 @@ namespace GraphUI
 					this.menuItem5.Enabled = true;
 					this.menuItem6.Enabled = true;
 					this.menuItem25.Enabled = false;
-					this.toolBar1.Buttons[8].Enabled = true	;
+					this.toolBar1.Buttons[9].Enabled = true	;
 
 					break;
 				case ConnectionState.InProgress :
@@ -1243,7 +1243,7 @@ namespace GraphUI
 					this.menuItem9.Enabled = false;
 					this.multiPageControl.ActivePage.Enabled = false;
 					this.menuItem5.Enabled = false;
-					this.toolBar1.Buttons[8].Enabled = false;
+					this.toolBar1.Buttons[9].Enabled = false;
 					break;
 
 				default :
@@ -1251,7 +1251,7 @@ namespace GraphUI
 					this.menuItem16.Enabled = true;
 					this.menuItem9.Enabled = false;
 					this.menuItem5.Enabled = true;
-					this.toolBar1.Buttons[8].Enabled = false;
+					this.toolBar1.Buttons[9].Enabled = false;
 					if (this.m_ConnControl.role == Role.MasterClient)
 					{
 						this.menuItem6.Enabled = false;

@@ -10,7 +10,8 @@ namespace GraphUI.Tests
 		[Fact]
 		public void StartShowsOnePageAndDisconnected()
 		{
-			Form1 form = UI.Form;
+			UI.UseFormsContext();
+			Form1 form = new Form1();
 			Assert.Single(form.multiPageControl.Pages);
 			Assert.Same(form.multiPageControl.Pages[0], form.multiPageControl.ActivePage);
 			Assert.Equal("Disconnected", UI.Field<StatusBarPanel>(form, "statusBarPanel3").Text);
