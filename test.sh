@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 dotnet build tests/GraphUI.Tests/GraphUI.Tests.csproj -v q -nologo || exit 1
 nuget="${NUGET_PACKAGES:-$HOME/.nuget/packages}"
 out=$(mktemp)
-xvfb-run -a mono "$nuget/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+timeout 600 xvfb-run -a mono "$nuget/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
 	tests/GraphUI.Tests/bin/Debug/net48/GraphUI.Tests.dll -noappdomain 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 summary=$(grep -E "Total: [0-9]+" "$out" | tail -n 1)

@@ -10,12 +10,12 @@ namespace GraphUI.Tests
 		[Fact]
 		public void StartShowsOnePageAndDisconnected()
 		{
-			UI.UseFormsContext();
-			Form1 form = new Form1();
-			Assert.Single(form.multiPageControl.Pages);
-			Assert.Same(form.multiPageControl.Pages[0], form.multiPageControl.ActivePage);
-			Assert.Equal("Disconnected", UI.Field<StatusBarPanel>(form, "statusBarPanel3").Text);
+			Form1 form = UI.Form;
+			Assert.Equal(1, UI.StartPages);
+			Assert.Equal("Disconnected", UI.StartStatus);
 			Assert.Same(form, UI.Field<ToolBar>(form, "toolBar1").Parent);
+			Assert.Same(form, UI.Field<ToolBar>(form, "toolBar2").Parent);
+			Assert.True(form.Controls.GetChildIndex(UI.Field<ToolBar>(form, "toolBar1")) > form.Controls.GetChildIndex(UI.Field<ToolBar>(form, "toolBar2")));
 		}
 	}
 }

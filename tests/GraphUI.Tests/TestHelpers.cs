@@ -20,7 +20,14 @@ namespace GraphUI.Tests
 		private static Form1 m_form;
 
 		/// <summary>
-		/// One Form1, built as Main builds it, for the tests that need the whole window.
+		/// The pages and the connection status of the Form1 as it came from its constructor.
+		/// </summary>
+		public static int StartPages;
+		public static string StartStatus;
+
+		/// <summary>
+		/// One Form1, built as Main builds it, for the tests that need the whole window. Only one
+		/// is built: Mono cannot show two splash windows on two threads at once.
 		/// </summary>
 		public static Form1 Form
 		{
@@ -30,6 +37,8 @@ namespace GraphUI.Tests
 				{
 					UseFormsContext();
 					m_form = new Form1();
+					StartPages = m_form.multiPageControl.Pages.Count;
+					StartStatus = Field<StatusBarPanel>(m_form, "statusBarPanel3").Text;
 				}
 				return m_form;
 			}
