@@ -87,6 +87,8 @@ namespace GraphLibrary
 			List<TabPage> old = new List<TabPage>();
 			foreach (TabPage tp in m_tabs.TabPages)
 				old.Add(tp);
+			// The focus leaves the pages first: Mono fails when it moves away from a page removed.
+			m_tabs.Focus();
 			m_tabs.TabPages.Clear();
 			foreach (TabPage tp in old)
 				tp.Dispose();
