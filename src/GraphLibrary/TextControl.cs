@@ -22,7 +22,7 @@ namespace GraphLibrary
 		private Color m_textFieldColor = Color.White;
 		private StringAlignment m_strAlignment = StringAlignment.Near;
 		private StringAlignment m_strTopAlignment = StringAlignment.Near;
-		private TextBox m_editBox;
+		private EditBox m_editBox;
 
 		#endregion
 
@@ -114,7 +114,7 @@ namespace GraphLibrary
 				return;
 			Rectangle r = AbsoluteRect;
 			r.Offset(m_page.AutoScrollPosition);
-			m_editBox = new TextBox();
+			m_editBox = new EditBox();
 			m_editBox.Multiline = m_textRect.Height > 30;
 			m_editBox.Font = m_textFont;
 			m_editBox.BackColor = m_textFieldColor;
@@ -167,5 +167,18 @@ namespace GraphLibrary
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The edit box keeps the Delete key, which the form's menu would take as its shortcut.
+		/// </summary>
+		private class EditBox : TextBox
+		{
+			protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+			{
+				if (keyData == Keys.Delete)
+					return false;
+				return base.ProcessCmdKey(ref msg, keyData);
+			}
+		}
 	}
 }

@@ -67,14 +67,6 @@ namespace p2p
 			}
 		}
 
-		/// <summary>
-		/// False when the port could not be listened on (taken by another program).
-		/// </summary>
-		public bool Listening
-		{
-			get { return m_listener != null; }
-		}
-
 		#endregion
 
 		public ConnectionControl()

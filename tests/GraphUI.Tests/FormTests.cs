@@ -206,7 +206,6 @@ namespace GraphUI.Tests
 			UI.Field<NumericUpDown>(dlg, "nudPort").Value = port;
 			UI.Call(dlg, "btnOK_Click", dlg, EventArgs.Empty);
 			Assert.Equal(port, m_form.m_ConnControl.Port);
-			Assert.True(m_form.m_ConnControl.Listening);
 			Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, port).Start());
 		}
 	}
