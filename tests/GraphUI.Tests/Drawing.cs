@@ -35,7 +35,7 @@ namespace GraphUI.Tests
 			UI.Mouse(page, "Down", second.Rectangle.Right - 20, second.Rectangle.Top + 2);
 			UI.Mouse(page, "Up", second.Rectangle.Right - 20, second.Rectangle.Top + 2);
 			Note note = (Note)rc.AddShape("GraphUI.Note", new Point(400, 50));
-			note.Text = "remember";
+			note.Text = "remember\nmilk";
 			rc.AddShape("GraphUI.Cloud", new Point(600, 50));
 			Sketch sketch = (Sketch)rc.AddShape("GraphUI.Sketch", new Point(50, 300));
 			UI.Drag(page, 70, 350, 120, 380);
