@@ -255,10 +255,17 @@ namespace p2p
 			List<Page> pages = m_multiPageControl.Pages;
 			if (f[0] == "AddPage")
 				m_multiPageControl.CreatePage();
-			else if (f[0] == "AddShape")
-				CreateShape(pages[int.Parse(f[1])], f[3], f[2], new Point(int.Parse(f[4]), int.Parse(f[5])));
-			else if (f[0] == "AddConnection")
-				CreateConnection(pages[int.Parse(f[1])], f[3], f[2], new Point(int.Parse(f[4]), int.Parse(f[5])), new Point(int.Parse(f[6]), int.Parse(f[7])));
+			else if (f[0] == "AddShape" || f[0] == "AddConnection")
+			{
+				// A page the peer has and this copy has not (before an update) takes nothing.
+				int index = int.Parse(f[1]);
+				if (index >= pages.Count)
+					return;
+				if (f[0] == "AddShape")
+					CreateShape(pages[index], f[3], f[2], new Point(int.Parse(f[4]), int.Parse(f[5])));
+				else
+					CreateConnection(pages[index], f[3], f[2], new Point(int.Parse(f[4]), int.Parse(f[5])), new Point(int.Parse(f[6]), int.Parse(f[7])));
+			}
 			else if (f[0] == "Update")
 			{
 				XmlDocument doc = new XmlDocument();

@@ -140,6 +140,9 @@ namespace GraphUI.Tests
 			Drawing.Build(m_master);
 			m_client.AddShape("GraphUI.Cloud", new Point(5, 5));
 			Connect();
+			// A shape on the master's second page, which the client lacks until the update.
+			Sent(m_toClient, () => m_master.AddShape("GraphUI.Note", new Point(300, 300)));
+			Assert.Single(m_client.MultiPageControl.Pages);
 			m_client.RequestUpdate();
 			UI.WaitFor(() => m_toClient.Exists(op => op.StartsWith("Update|")));
 			Assert.Equal(Drawing.Describe(m_master.MultiPageControl), Drawing.Describe(m_client.MultiPageControl));
