@@ -208,5 +208,18 @@ namespace GraphUI.Tests
 			Assert.Equal(port, m_form.m_ConnControl.Port);
 			Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, port).Start());
 		}
+
+		[Fact]
+		public void VideoButtonsDriveTheRenderer()
+		{
+			UI.Click(m_form, "tspPlay_Click");
+			Assert.True(m_form.multiPageControl.MVControl.Playing);
+			UI.Click(m_form, "tspStop_Click");
+			Assert.False(m_form.multiPageControl.MVControl.Playing);
+			UI.Click(m_form, "local1024x768ToolStripMenuItem_Click");
+			Assert.EndsWith("Local_1024.mvp", m_form.multiPageControl.MVControl.ConfigFile);
+			UI.Click(m_form, "local1200x1040ToolStripMenuItem_Click");
+			Assert.EndsWith("Local_1280.mvp", m_form.multiPageControl.MVControl.ConfigFile);
+		}
 	}
 }
