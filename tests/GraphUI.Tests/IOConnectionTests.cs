@@ -14,9 +14,8 @@ namespace GraphUI.Tests
 
 		public IOConnectionTests()
 		{
-			MultiPageControl mpc = new MultiPageControl();
-			m_rc = new GLRemoteControl(mpc, new ConnectionControl(), typeof(Box).Assembly.FullName);
-			m_page = m_rc.AddPage();
+			m_rc = Drawing.NewRemoteControl(new ConnectionControl());
+			m_page = m_rc.MultiPageControl.ActivePage;
 		}
 
 		private IO DropIOOnBox(Box box)

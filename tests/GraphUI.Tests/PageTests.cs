@@ -15,8 +15,8 @@ namespace GraphUI.Tests
 
 		public PageTests()
 		{
-			m_rc = new GLRemoteControl(new MultiPageControl(), new ConnectionControl(), typeof(Box).Assembly.FullName);
-			m_page = m_rc.AddPage();
+			m_rc = Drawing.NewRemoteControl(new ConnectionControl());
+			m_page = m_rc.MultiPageControl.ActivePage;
 		}
 
 		[Fact]
