@@ -34,7 +34,7 @@ namespace GraphUI.Tests
 			int count = m_form.multiPageControl.Pages.Count;
 			Page fromMenu = ActivePage;
 			Assert.Same(m_form.multiPageControl.Pages[count - 1], fromMenu);
-			UI.ToolBar(m_form, "toolBar1", "tbbNew", "toolBar1_ButtonClick");
+			UI.ToolBar(m_form, "tbbNew", "toolBar1_ButtonClick");
 			Assert.Equal(count + 1, m_form.multiPageControl.Pages.Count);
 			Assert.NotSame(fromMenu, ActivePage);
 			UI.Click(m_form, "tsbBox_Click");
@@ -126,14 +126,14 @@ namespace GraphUI.Tests
 			Assert.Same(box.TextControlAt(new Point(100, 100)), text);
 			string[] buttons = { "tbbRight", "tbbBottom", "tbbBold", "tbbItalic", "tbbUnderlined" };
 			foreach (string b in buttons)
-				UI.ToolBar(m_form, "toolBar2", b, "toolBar2_ButtonClick");
+				UI.ToolBar(m_form, b, "toolBar2_ButtonClick");
 			Assert.Equal(StringAlignment.Far, text.StrAlignment);
 			Assert.Equal(StringAlignment.Far, text.StrTopAlignment);
 			Assert.Equal(FontStyle.Bold | FontStyle.Italic | FontStyle.Underline, text.TextFont.Style);
-			UI.ToolBar(m_form, "toolBar2", "tbbBold", "toolBar2_ButtonClick");
+			UI.ToolBar(m_form, "tbbBold", "toolBar2_ButtonClick");
 			Assert.Equal(FontStyle.Italic | FontStyle.Underline, text.TextFont.Style);
-			UI.ToolBar(m_form, "toolBar2", "tbbCenter", "toolBar2_ButtonClick");
-			UI.ToolBar(m_form, "toolBar2", "tbbMiddle", "toolBar2_ButtonClick");
+			UI.ToolBar(m_form, "tbbCenter", "toolBar2_ButtonClick");
+			UI.ToolBar(m_form, "tbbMiddle", "toolBar2_ButtonClick");
 			Assert.Equal(StringAlignment.Center, text.StrAlignment);
 			Assert.Equal(StringAlignment.Center, text.StrTopAlignment);
 			// The title keeps its own format.
@@ -143,7 +143,7 @@ namespace GraphUI.Tests
 		[Fact]
 		public void PaletteAddsByDoubleClickAndByDrop()
 		{
-			UI.ToolBar(m_form, "toolBar1", "tbbShapes", "toolBar1_ButtonClick");
+			UI.ToolBar(m_form, "tbbShapes", "toolBar1_ButtonClick");
 			Assert.True(m_form.sc.Visible);
 			ListView list = UI.Field<ListView>(m_form.sc, "lvShapes");
 			list.Items[5].Selected = true;

@@ -68,7 +68,7 @@ namespace GraphUI.Tests
 			Call(form, handler, form, EventArgs.Empty);
 		}
 
-		public static void ToolBar(Form1 form, string toolBar, string button, string handler)
+		public static void ToolBar(Form1 form, string button, string handler)
 		{
 			Call(form, handler, form, new ToolBarButtonClickEventArgs(Field<ToolBarButton>(form, button)));
 		}
