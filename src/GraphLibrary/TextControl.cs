@@ -72,11 +72,6 @@ namespace GraphLibrary
 			get { return new Rectangle(m_shape.Rectangle.X + m_textRect.X, m_shape.Rectangle.Y + m_textRect.Y, m_textRect.Width, m_textRect.Height); }
 		}
 
-		public bool IsEditing
-		{
-			get { return m_editBox != null; }
-		}
-
 		#endregion
 
 		public TextControl(Page page, Rectangle rect, ShapeBase shape, string methodName)

@@ -1283,12 +1283,12 @@ namespace GraphUI
 
 		private void activeGraphControl_DragDrop(object sender, DragEventArgs e)
 		{
-			// Converts the drop point from screen coordinates to page coordinates. It subtracts
-			// the form's Left/Top plus fixed offsets of 5 and 45, then the scroll position.
-			// AutoScrollPosition is negative when scrolled, so subtracting it adds the scrolled
-			// distance. Example: e.X 300, Left 100, AutoScrollPosition.X -40 gives 300 - 100 - 5 +
-			// 40 = 235.
-			Point p = new Point(e.X - this.Left - 5 - multiPageControl.ActivePage.AutoScrollPosition.X, e.Y - this.Top - 45 - multiPageControl.ActivePage.AutoScrollPosition.Y);
+			// Converts the drop point from screen coordinates to page coordinates. It takes the
+			// point relative to the active page's own screen position, then subtracts the scroll
+			// position. AutoScrollPosition is negative when scrolled, so subtracting it adds the
+			// scrolled distance. Example: e.X 300, page's screen left 100, AutoScrollPosition.X -40
+			// gives 300 - 100 + 40 = 240.
+			Point p = Point.Subtract(multiPageControl.ActivePage.PointToClient(new Point(e.X, e.Y)), new Size(multiPageControl.ActivePage.AutoScrollPosition));
 			if (e.Data.GetDataPresent(typeof(ListViewItem)))
 			{
 				ListViewItem item = (ListViewItem)e.Data.GetData(typeof(ListViewItem));
@@ -1390,6 +1390,11 @@ namespace GraphUI
 				{
 					p.Print();
 				}
+			}
+
+			if (e.Button.Tag == "Save")
+			{
+				menuItem10_Click_1(sender, e);
 			}
 
 			if (e.Button.Tag == "OpenFile")

@@ -27,7 +27,6 @@ namespace GraphUI
 			this.lblAddress.Text = "Address:";
 			this.txtAddress.Location = new Point(95, 10);
 			this.txtAddress.Size = new Size(180, 20);
-			this.txtAddress.Text = "127.0.0.1:5006";
 			this.btnOK.Location = new Point(115, 45);
 			this.btnOK.Size = new Size(75, 25);
 			this.btnOK.Text = "OK";

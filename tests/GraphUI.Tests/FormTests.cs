@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Reflection;
 using System.Windows.Forms;
 using GraphLibrary;
 using GraphUI;
@@ -154,13 +155,18 @@ namespace GraphUI.Tests
 			UI.Call(m_form.sc, "lvShapes_DoubleClick", list, EventArgs.Empty);
 			Assert.Equal(typeof(ConnectionBase), ActivePage.Connections[0].GetType());
 
-			// A drop of an item adds it where it lands; other data adds nothing.
-			Point screen = new Point(m_form.Left + 5 + 300, m_form.Top + 45 + 200);
+			// A drop of an item adds it where it lands, also on a scrolled page; other data adds
+			// nothing.
+			Point screen = ActivePage.PointToScreen(new Point(300, 200));
 			UI.Call(m_form, "activeGraphControl_DragDrop", ActivePage, new DragEventArgs(new DataObject(list.Items[0]), 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.Move));
 			Assert.IsType<Box>(ActivePage.Shapes[1]);
 			Assert.Equal(new Point(300, 200), ActivePage.Shapes[1].Rectangle.Location);
+			// The window is not shown here, so the page sets up its scroll bars on request.
+			ActivePage.PerformLayout();
+			ActivePage.AutoScrollPosition = new Point(100, 80);
+			Assert.Equal(new Point(-100, -80), ActivePage.AutoScrollPosition);
 			UI.Call(m_form, "activeGraphControl_DragDrop", ActivePage, new DragEventArgs(new DataObject(list.Items[6]), 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.Move));
-			Assert.Equal(new Point(280, 180), ActivePage.Connections[1].From);
+			Assert.Equal(new Point(380, 260), ActivePage.Connections[1].From);
 			UI.Call(m_form, "activeGraphControl_DragDrop", ActivePage, new DragEventArgs(new DataObject("text"), 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.Move));
 			Assert.Equal(2, ActivePage.Shapes.Count);
 			Assert.Equal(2, ActivePage.Connections.Count);
@@ -168,6 +174,20 @@ namespace GraphUI.Tests
 			m_form.sc.Close();
 			Assert.False(m_form.sc.Visible);
 			Assert.False(m_form.sc.IsDisposed);
+		}
+
+		[Fact]
+		public void ToolbarSaveWritesTheCurrentFile()
+		{
+			// With a file already chosen, no dialog opens.
+			string file = System.IO.Path.GetTempFileName();
+			FieldInfo path = typeof(Form1).GetField("path", BindingFlags.Instance | BindingFlags.NonPublic);
+			path.SetValue(m_form, file);
+			UI.Click(m_form, "tsbCloud_Click");
+			UI.ToolBar(m_form, "tbbSave", "toolBar1_ButtonClick");
+			path.SetValue(m_form, "");
+			Assert.Contains("GraphUI.Cloud", System.IO.File.ReadAllText(file));
+			System.IO.File.Delete(file);
 		}
 
 		[Fact]
