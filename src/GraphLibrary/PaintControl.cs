@@ -68,7 +68,8 @@ namespace GraphLibrary
 		public void Paint(Graphics g)
 		{
 			Rectangle r = AbsoluteRect;
-			g.FillRectangle(new SolidBrush(m_picFieldColor), r);
+			using (Brush b = new SolidBrush(m_picFieldColor))
+				g.FillRectangle(b, r);
 			GraphicsState state = g.Save();
 			g.SetClip(r, CombineMode.Intersect);
 			g.DrawImageUnscaled(m_image, r.Location);

@@ -62,16 +62,19 @@ namespace GraphLibrary
                 {
                     if (isRemoteSelected)
                     {
-                        g.DrawRectangle(new Pen(Color.Red, 2), m_rectangle);
+                        using (Pen p = new Pen(Color.Red, 2))
+                            g.DrawRectangle(p, m_rectangle);
                     }
                     else
                     {
-                        g.DrawRectangle(new Pen(Color.Black, 2), m_rectangle);
+                        using (Pen p = new Pen(Color.Black, 2))
+                            g.DrawRectangle(p, m_rectangle);
                     }
                 }
                 else
                 {
-                    g.DrawRectangle(new Pen(Color.Yellow, 2), m_rectangle);
+                    using (Pen p = new Pen(Color.Yellow, 2))
+                        g.DrawRectangle(p, m_rectangle);
                 }
             }
             else

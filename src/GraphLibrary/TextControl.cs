@@ -91,12 +91,14 @@ namespace GraphLibrary
 			format.Alignment = m_strAlignment;
 			format.LineAlignment = m_strTopAlignment;
 			g.DrawString(m_text, m_textFont, Brushes.Black, r, format);
+			format.Dispose();
 			if (m_page.AktiveTextControl == this)
 			{
 				// The field that the format toolbar changes is framed.
 				Pen p = new Pen(Color.DimGray, 1);
 				p.DashStyle = DashStyle.Dot;
 				g.DrawRectangle(p, r);
+				p.Dispose();
 			}
 		}
 

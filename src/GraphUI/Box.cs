@@ -356,6 +356,7 @@ namespace GraphUI
                 
                 //draw shadow
                 exg.FillRoundRectangle(brush, shadowRect.X, shadowRect.Y, shadowRect.Width, shadowRect.Height, boxCornerRadius);
+                brush.Dispose();
 
                 #endregion
 
@@ -364,7 +365,7 @@ namespace GraphUI
                 shadowRect = new Rectangle(r.X, r.Y, r.Width, r.Height);
                 
                 //draw white background
-                exg.FillRoundRectangle(new SolidBrush(Color.White), shadowRect.X, shadowRect.Y, shadowRect.Width, shadowRect.Height, boxCornerRadius);
+                exg.FillRoundRectangle(Brushes.White, shadowRect.X, shadowRect.Y, shadowRect.Width, shadowRect.Height, boxCornerRadius);
 
                 #endregion
 
@@ -413,6 +414,7 @@ namespace GraphUI
                 exg.FillRoundRectangle(titleLinearGradientBrush, shadowRect.X, shadowRect.Y, shadowRect.Width, 30, 8);
                 // Fills the lower half of the title rectangle wiht a sharp angle
                 exg.Graphics.FillRectangle(titleLinearGradientBrush, shadowRect.X, shadowRect.Y + 20, shadowRect.Width, 15);
+                titleLinearGradientBrush.Dispose();
 
                 #endregion
 
@@ -430,7 +432,8 @@ namespace GraphUI
                 }
 
                 // Drawn after the title bar so the bar does not cover the border.
-                exg.DrawRoundRectangle(new Pen(shapeBorderColor, shapeLineWidth), shadowRect.X, shadowRect.Y, shadowRect.Width, shadowRect.Height, boxCornerRadius);
+                using (Pen borderPen = new Pen(shapeBorderColor, shapeLineWidth))
+                    exg.DrawRoundRectangle(borderPen, shadowRect.X, shadowRect.Y, shadowRect.Width, shadowRect.Height, boxCornerRadius);
 
                 #endregion
 
@@ -445,11 +448,14 @@ namespace GraphUI
                     StringFormat strFmt = new StringFormat();
                     strFmt.Alignment = StringAlignment.Near;
                     strFmt.LineAlignment = StringAlignment.Near;
-                    exg.FillRoundRectangle(new SolidBrush(Color.Orange), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, boxCornerRadius);
-                    exg.DrawRoundRectangle(new Pen(Color.Red, 3), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, boxCornerRadius);
+                    exg.FillRoundRectangle(Brushes.Orange, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, boxCornerRadius);
+                    using (Pen redPen = new Pen(Color.Red, 3))
+                        exg.DrawRoundRectangle(redPen, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, boxCornerRadius);
                     // mainFont is replaced here on every paint while the box is remote-selected.
                     mainFont = new Font("Wingdings", 16, FontStyle.Bold);
-                    g.DrawString("I", mainFont, new SolidBrush(Color.Red), m_rectangle.Right - 27, m_rectangle.Bottom - 25, strFmt);
+                    g.DrawString("I", mainFont, Brushes.Red, m_rectangle.Right - 27, m_rectangle.Bottom - 25, strFmt);
+                    mainFont.Dispose();
+                    strFmt.Dispose();
 
                 }
 

@@ -108,6 +108,7 @@ namespace GraphUI
          g.DrawEllipse(p,r1);g.FillEllipse(shapeBrush,r1);
          r1 = new Rectangle(r.Left, r.Top+r.Height*29/140, r.Width / 2, r.Height * 10 / 14);
          g.DrawEllipse(p,r1);g.FillEllipse(shapeBrush,r1);
+         p.Dispose();
          // A large fill-only ellipse (148x116 at 200x140) paints over the inner outlines so that
          // only the outer edge stays red; it must come after the five outlined ellipses.
          r1 = new Rectangle(r.Left + r.Width*27/200, r.Top+r.Height*12/140, r.Width *148/200, r.Height * 116/140);
@@ -120,6 +121,7 @@ namespace GraphUI
             st.Alignment = StringAlignment.Center;
             st.LineAlignment = StringAlignment.Center;
             g.DrawString(mainText, font, Brushes.Black, r1, st);
+            st.Dispose();
          }
          StringFormat s;
          Font f;
@@ -130,11 +132,14 @@ namespace GraphUI
             s.LineAlignment = StringAlignment.Near;
             // A 30x30 marker in the bottom-right corner is drawn only while another participant
             // has this shape selected.
-            eGraphics.FillRoundRectangle(new SolidBrush(Color.Orange), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
-            eGraphics.DrawRoundRectangle(new Pen(Color.Red, 3), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
+            eGraphics.FillRoundRectangle(Brushes.Orange, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
+            using (Pen redPen = new Pen(Color.Red, 3))
+               eGraphics.DrawRoundRectangle(redPen, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
 
             f = new Font("Wingdings", 16, FontStyle.Bold);
-            g.DrawString("I", f, new SolidBrush(Color.Red), m_rectangle.Right - 27, m_rectangle.Bottom - 25, s);
+            g.DrawString("I", f, Brushes.Red, m_rectangle.Right - 27, m_rectangle.Bottom - 25, s);
+            f.Dispose();
+            s.Dispose();
          }
       }
    }

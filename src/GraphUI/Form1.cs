@@ -1091,9 +1091,13 @@ namespace GraphUI
 			{
 				path = ld.FileName;
 			}
+			else
+			{
+				return;
+			}
 			p2p.XMLDataHandler xdh = new p2p.XMLDataHandler(this.m_GLRemoteControl);
-			// The XML handler is created even when no file is chosen; LoadAll runs only with a
-			// non-empty path.
+			// A cancelled dialog leaves the drawing as it is; LoadAll runs only with a non-empty
+			// path.
 			if(path != "")
 			{
 				xdh.LoadAll(path);
@@ -1113,6 +1117,10 @@ namespace GraphUI
 			if(sd.ShowDialog() == DialogResult.OK)
 			{
 				path = sd.FileName;
+			}
+			else
+			{
+				return;
 			}
 			p2p.XMLDataHandler xdh = new p2p.XMLDataHandler(this.m_GLRemoteControl);
 			if(path != "")
@@ -1366,8 +1374,8 @@ namespace GraphUI
 			}
 			if (e.type == "Connection")
 			{
-				m_GLRemoteControl.AddConnection(e.name,new Point(sc.Right + 30 , sc.Top + 30 - multiPageControl.ActivePage.AutoScrollPosition.X),
-					new Point(sc.Right + 80, sc.Top + 80 - multiPageControl.ActivePage.AutoScrollPosition.Y));
+				m_GLRemoteControl.AddConnection(e.name,new Point(sc.Right + 30 - multiPageControl.ActivePage.AutoScrollPosition.X, sc.Top + 30 - multiPageControl.ActivePage.AutoScrollPosition.Y),
+					new Point(sc.Right + 80 - multiPageControl.ActivePage.AutoScrollPosition.X, sc.Top + 80 - multiPageControl.ActivePage.AutoScrollPosition.Y));
 			}
 			if (e.type == "Close")
 			{

@@ -244,11 +244,13 @@ namespace GraphUI
             // shadow
             r = new Rectangle(rect.X + 5, rect.Y + 5, rect.Width, rect.Height);
             egs.FillRoundRectangle(shadowbrush, r.X, r.Y, r.Width, r.Height, 10);
+            shadowbrush.Dispose();
 
         
             // rectangle
             r = new Rectangle(rect.X, rect.Y, rect.Width, rect.Height);
-            egs.FillRoundRectangle(new SolidBrush(shapeColor), r.X, r.Y, r.Width, r.Height, 10);
+            using (Brush shapeFill = new SolidBrush(shapeColor))
+                egs.FillRoundRectangle(shapeFill, r.X, r.Y, r.Width, r.Height, 10);
 
             Color c1, c2;
 
@@ -280,6 +282,7 @@ namespace GraphUI
             // Squares off the tab's right edge from x+30 to x+40, so only its left side keeps
             // rounded corners.
             egs.Graphics.FillRectangle(blackwhitebrush, r.X + 30, r.Y, 10, r.Height);
+            blackwhitebrush.Dispose();
 
 
             //outline
@@ -294,7 +297,8 @@ namespace GraphUI
                 shapeLineColor = Color.FromArgb(90, 90, 90);
             }
             Pen p = new Pen(shapeLineColor, shapeLineWidth);
-            egs.DrawRoundRectangle(new Pen(shapeLineColor, shapeLineWidth), m_rectangle.X, m_rectangle.Y, m_rectangle.Width, m_rectangle.Height, 10);
+            egs.DrawRoundRectangle(p, m_rectangle.X, m_rectangle.Y, m_rectangle.Width, m_rectangle.Height, 10);
+            p.Dispose();
 
 
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
@@ -304,6 +308,8 @@ namespace GraphUI
             titleFont = new Font("Arial Narrow", 14, FontStyle.Bold);
             // titleText is right-aligned inside the 40 px tab.
             g.DrawString(titleText, titleFont, Brushes.Black, new Rectangle(new Point(m_rectangle.X , m_rectangle.Y + 5), new Size(40, m_rectangle.Height)), drawFormat);
+            titleFont.Dispose();
+            drawFormat.Dispose();
 
             StringFormat drawFormat2 = new StringFormat();
             drawFormat2.Alignment = StringAlignment.Near;
@@ -312,6 +318,7 @@ namespace GraphUI
             // mainText starts 42 px in, just right of the tab, and is aligned to the bottom of a
             // rectangle shifted 5 px up.
             g.DrawString(mainText, mainFont, Brushes.Black, new Rectangle(new Point(m_rectangle.X + 42, m_rectangle.Y - 5), new Size(m_rectangle.Width - 50, m_rectangle.Height)), drawFormat2);
+            mainFont.Dispose();
 
          
             
@@ -322,22 +329,26 @@ namespace GraphUI
                 drawFormat2.LineAlignment = StringAlignment.Near;
                 // Webdings "5" and "6" draw the up and down arrows over the zones that changeIndex
                 // checks.
-                g.DrawString("5", mainFont, new SolidBrush(Color.Gray), m_rectangle.Right - 25, m_rectangle.Top, drawFormat2);
-                g.DrawString("6", mainFont, new SolidBrush(Color.Gray), m_rectangle.Right - 25, m_rectangle.Bottom - 20, drawFormat2);
+                g.DrawString("5", mainFont, Brushes.Gray, m_rectangle.Right - 25, m_rectangle.Top, drawFormat2);
+                g.DrawString("6", mainFont, Brushes.Gray, m_rectangle.Right - 25, m_rectangle.Bottom - 20, drawFormat2);
+                mainFont.Dispose();
             }
             
 
             //draw the "in edit" gizmo if it's up.
             if (isRemoteSelected)
             {
-                egs.FillRoundRectangle(new SolidBrush(Color.Orange), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
-                egs.DrawRoundRectangle(new Pen(Color.Red, 3), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
+                egs.FillRoundRectangle(Brushes.Orange, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
+                using (Pen redPen = new Pen(Color.Red, 3))
+                    egs.DrawRoundRectangle(redPen, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
                 mainFont = new Font("Wingdings", 16, FontStyle.Bold);
                 drawFormat2.Alignment = StringAlignment.Near;
                 drawFormat2.LineAlignment = StringAlignment.Near;
                 // Draws the glyph for "I" in the Wingdings symbol font.
-                g.DrawString("I", mainFont, new SolidBrush(Color.Red), m_rectangle.Right - 27, m_rectangle.Bottom - 25, drawFormat2);
+                g.DrawString("I", mainFont, Brushes.Red, m_rectangle.Right - 27, m_rectangle.Bottom - 25, drawFormat2);
+                mainFont.Dispose();
             }
+            drawFormat2.Dispose();
 
 
         }

@@ -314,15 +314,18 @@ namespace GraphUI
             // shadow
             r = new Rectangle(rect.X + 5, rect.Y + 5, rect.Width, rect.Height);
             egs.FillRoundRectangle(shadowbrush, r.X, r.Y, r.Width, r.Height, 20);
+            shadowbrush.Dispose();
 
         
             // rectangle
             r = new Rectangle(rect.X, rect.Y, rect.Width, rect.Height);
-            egs.FillRoundRectangle(new SolidBrush(shapeColor), r.X, r.Y, r.Width, r.Height, 20);
+            using (Brush shapeFill = new SolidBrush(shapeColor))
+                egs.FillRoundRectangle(shapeFill, r.X, r.Y, r.Width, r.Height, 20);
 
             //outline
             Pen p = new Pen(shapeLineColor, shapeLineWidth);
-            egs.DrawRoundRectangle(new Pen(shapeLineColor, shapeLineWidth), r.X, r.Y, r.Width, r.Height, 20);
+            egs.DrawRoundRectangle(p, r.X, r.Y, r.Width, r.Height, 20);
+            p.Dispose();
 
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
        
@@ -334,7 +337,8 @@ namespace GraphUI
             mainFont = new Font("Arial Narrow", 10);
 
             // Divider between the title and the body, inset 10 px from each side.
-            g.DrawLine(new Pen(Color.Black), new Point(r.X + 10, r.Y + 33), new Point(r.X + r.Width - 10, r.Y + 33));
+            g.DrawLine(Pens.Black, new Point(r.X + 10, r.Y + 33), new Point(r.X + r.Width - 10, r.Y + 33));
+            mainFont.Dispose();
 
   
             //draw the "in edit" gizmo if it's up.
@@ -342,12 +346,15 @@ namespace GraphUI
             {
                 // 30 x 30 badge in the bottom-right corner, shown while another user is editing
                 // this shape.
-                egs.FillRoundRectangle(new SolidBrush(Color.Orange), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
-                egs.DrawRoundRectangle(new Pen(Color.Red, 3), m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
+                egs.FillRoundRectangle(Brushes.Orange, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
+                using (Pen redPen = new Pen(Color.Red, 3))
+                    egs.DrawRoundRectangle(redPen, m_rectangle.Right - 30, m_rectangle.Bottom - 30, 30, 30, 10);
                 mainFont = new Font("Wingdings", 16, FontStyle.Bold);
                 // Draws the glyph for "I" in the Wingdings symbol font, not a letter.
-                g.DrawString("I", mainFont, new SolidBrush(Color.Red), m_rectangle.Right - 27, m_rectangle.Bottom - 25, drawFormat);
+                g.DrawString("I", mainFont, Brushes.Red, m_rectangle.Right - 27, m_rectangle.Bottom - 25, drawFormat);
+                mainFont.Dispose();
             }
+            drawFormat.Dispose();
 
         }
 

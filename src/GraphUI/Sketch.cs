@@ -96,6 +96,7 @@ namespace GraphUI
             // getter returns the combined canvas, not the image passed in.
             Graphics g = Graphics.FromImage(pct.Image);
             g.DrawImage(s.m_Image, new Point(s.m_X, s.m_Y));
+            g.Dispose();
             m_Image = pct.Image;
         }
 
@@ -182,18 +183,21 @@ namespace GraphUI
             // Shadow is offset 5 px down and right at alpha 50.
             rr = new Rectangle(r.X + 5, r.Y + 5, r.Width, r.Height);
             gr.FillRoundRectangle(sb, rr.X, rr.Y, rr.Width, rr.Height, 20);
+            sb.Dispose();
 
             //main shape part
             rr = new Rectangle(r.X, r.Y, r.Width, r.Height);
-            gr.FillRoundRectangle(new SolidBrush(shapeColor), rr.X, rr.Y, rr.Width, rr.Height, 20);
+            using (Brush shapeFill = new SolidBrush(shapeColor))
+                gr.FillRoundRectangle(shapeFill, rr.X, rr.Y, rr.Width, rr.Height, 20);
 
             Pen shapeLine = new Pen(shapeLineColor, shapeLineWidth);
-            gr.DrawRoundRectangle(new Pen(shapeLineColor, shapeLineWidth), rr.X, rr.Y, rr.Width, rr.Height, 20);
+            gr.DrawRoundRectangle(shapeLine, rr.X, rr.Y, rr.Width, rr.Height, 20);
+            shapeLine.Dispose();
 
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             // The divider at 33 px falls between the title field (7 to 27) and the drawing area
             // starting at 40.
-            g.DrawLine(new Pen(Color.Black, 1), new Point(rr.X + 10, rr.Y + 33), new Point(rr.X + rr.Width - 10, rr.Y + 33));
+            g.DrawLine(Pens.Black, new Point(rr.X + 10, rr.Y + 33), new Point(rr.X + rr.Width - 10, rr.Y + 33));
 
             // Recomputed on every paint so the drawing area follows a resize; at 200 x 300 it
             // becomes 186 x 246.
@@ -213,11 +217,15 @@ namespace GraphUI
                 mainFont = new Font("Arial Narrow", 10);
 
                 //button
-                gr.FillRoundRectangle(new SolidBrush(Color.Orange), this.m_rectangle.Right - 30, this.m_rectangle.Bottom - 30, 30, 30, 10);
-                gr.DrawRoundRectangle(new Pen(Color.Red, 3), this.m_rectangle.Right - 30, this.m_rectangle.Bottom - 30, 30, 30, 10);
+                gr.FillRoundRectangle(Brushes.Orange, this.m_rectangle.Right - 30, this.m_rectangle.Bottom - 30, 30, 30, 10);
+                using (Pen redPen = new Pen(Color.Red, 3))
+                    gr.DrawRoundRectangle(redPen, this.m_rectangle.Right - 30, this.m_rectangle.Bottom - 30, 30, 30, 10);
 
+                mainFont.Dispose();
                 mainFont = new Font("Wingdings", 16, FontStyle.Bold);
-                f.DrawString("I", mainFont, new SolidBrush(Color.Red), (float)(this.m_rectangle.Right - 27), (float)(this.m_rectangle.Bottom - 25), drawFormat_ff);
+                f.DrawString("I", mainFont, Brushes.Red, (float)(this.m_rectangle.Right - 27), (float)(this.m_rectangle.Bottom - 25), drawFormat_ff);
+                mainFont.Dispose();
+                drawFormat_ff.Dispose();
             }
         }
 

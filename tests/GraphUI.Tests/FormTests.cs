@@ -165,11 +165,14 @@ namespace GraphUI.Tests
 			ActivePage.PerformLayout();
 			ActivePage.AutoScrollPosition = new Point(100, 80);
 			Assert.Equal(new Point(-100, -80), ActivePage.AutoScrollPosition);
+			UI.Call(m_form.sc, "lvShapes_DoubleClick", list, EventArgs.Empty);
+			Assert.Equal(new Point(m_form.sc.Right + 130, m_form.sc.Top + 110), ActivePage.Connections[1].From);
+			Assert.Equal(new Point(m_form.sc.Right + 180, m_form.sc.Top + 160), ActivePage.Connections[1].To);
 			UI.Call(m_form, "activeGraphControl_DragDrop", ActivePage, new DragEventArgs(new DataObject(list.Items[6]), 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.Move));
-			Assert.Equal(new Point(380, 260), ActivePage.Connections[1].From);
+			Assert.Equal(new Point(380, 260), ActivePage.Connections[2].From);
 			UI.Call(m_form, "activeGraphControl_DragDrop", ActivePage, new DragEventArgs(new DataObject("text"), 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.Move));
 			Assert.Equal(2, ActivePage.Shapes.Count);
-			Assert.Equal(2, ActivePage.Connections.Count);
+			Assert.Equal(3, ActivePage.Connections.Count);
 
 			m_form.sc.Close();
 			Assert.False(m_form.sc.Visible);
@@ -177,7 +180,7 @@ namespace GraphUI.Tests
 		}
 
 		[Fact]
-		public void ToolbarSaveWritesTheCurrentFile()
+		public void SaveWritesTheCurrentFileAndACancelledDialogChangesNothing()
 		{
 			// With a file already chosen, no dialog opens.
 			string file = System.IO.Path.GetTempFileName();
@@ -185,8 +188,18 @@ namespace GraphUI.Tests
 			path.SetValue(m_form, file);
 			UI.Click(m_form, "tsbCloud_Click");
 			UI.ToolBar(m_form, "tbbSave", "toolBar1_ButtonClick");
+			string saved = System.IO.File.ReadAllText(file);
+			Assert.Contains("GraphUI.Cloud", saved);
+
+			// A cancelled Save as writes nothing, and a cancelled Open keeps the drawing.
+			UI.Click(m_form, "tsbNote_Click");
+			UI.CancelNextDialog();
+			UI.Click(m_form, "menuItem6_Click");
+			Assert.Equal(saved, System.IO.File.ReadAllText(file));
+			UI.CancelNextDialog();
+			UI.Click(m_form, "menuItem5_Click");
+			Assert.Equal(2, ActivePage.Shapes.Count);
 			path.SetValue(m_form, "");
-			Assert.Contains("GraphUI.Cloud", System.IO.File.ReadAllText(file));
 			System.IO.File.Delete(file);
 		}
 

@@ -86,6 +86,28 @@ namespace GraphUI.Tests
 			Mouse(page, "Up", x2, y2);
 		}
 
+		/// <summary>
+		/// Clicks Cancel on the next file dialog that opens.
+		/// </summary>
+		public static void CancelNextDialog()
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+				{
+					if (f.Modal && f.GetType().Assembly == typeof(Form).Assembly)
+					{
+						timer.Dispose();
+						f.CancelButton.PerformClick();
+						return;
+					}
+				}
+			};
+			timer.Start();
+		}
+
 		public static void WaitFor(Func<bool> condition)
 		{
 			DateTime end = DateTime.Now.AddSeconds(10);
