@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Threading;
@@ -39,6 +40,9 @@ namespace GraphUI.Tests
 					m_form = new Form1();
 					StartPages = m_form.multiPageControl.Pages.Count;
 					StartStatus = Field<StatusBarPanel>(m_form, "statusBarPanel3").Text;
+					// The splash closes itself on its own thread. Under Mono, a file dialog that
+					// opens while the splash is still up can keep it, and the process, open.
+					WaitFor(() => !Application.OpenForms.OfType<frmSplash>().Any());
 				}
 				return m_form;
 			}
