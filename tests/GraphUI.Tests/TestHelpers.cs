@@ -101,7 +101,7 @@ namespace GraphUI.Tests
 			{
 				foreach (Form f in Application.OpenForms)
 				{
-					if (f.Modal && f.GetType().Assembly == typeof(Form).Assembly)
+					if (f.Modal)
 					{
 						timer.Dispose();
 						f.CancelButton.PerformClick();
