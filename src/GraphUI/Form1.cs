@@ -1243,7 +1243,7 @@ namespace GraphUI
 					this.menuItem5.Enabled = true;
 					this.menuItem6.Enabled = true;
 					this.menuItem25.Enabled = false;
-					this.toolBar1.Buttons[9].Enabled = true	;
+					this.tbbConnect.Enabled = true	;
 
 					break;
 				case ConnectionState.InProgress :
@@ -1251,7 +1251,7 @@ namespace GraphUI
 					this.menuItem9.Enabled = false;
 					this.multiPageControl.ActivePage.Enabled = false;
 					this.menuItem5.Enabled = false;
-					this.toolBar1.Buttons[9].Enabled = false;
+					this.tbbConnect.Enabled = false;
 					break;
 
 				default :
@@ -1259,7 +1259,7 @@ namespace GraphUI
 					this.menuItem16.Enabled = true;
 					this.menuItem9.Enabled = false;
 					this.menuItem5.Enabled = true;
-					this.toolBar1.Buttons[9].Enabled = false;
+					this.tbbConnect.Enabled = false;
 					if (this.m_ConnControl.role == Role.MasterClient)
 					{
 						this.menuItem6.Enabled = false;
