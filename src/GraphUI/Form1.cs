@@ -124,7 +124,7 @@ namespace GraphUI
 		private System.Windows.Forms.ToolStripButton toolStripButton7;
 		private System.Windows.Forms.ToolStripDropDownButton toolStripDropDownButton1;
 		private System.Windows.Forms.ToolStripMenuItem local1024x768ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem local1200x1040ToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem local1280x1024ToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem network1024x768ToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem network1280x1024ToolStripMenuItem;
 
@@ -216,7 +216,7 @@ namespace GraphUI
 			this.tspStop = new System.Windows.Forms.ToolStripButton();
 			this.toolStripDropDownButton1 = new System.Windows.Forms.ToolStripDropDownButton();
 			this.local1024x768ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.local1200x1040ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.local1280x1024ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.network1024x768ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.network1280x1024ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.multiPageControl = new GraphLibrary.MultiPageControl();
@@ -838,7 +838,7 @@ namespace GraphUI
 			this.toolStripDropDownButton1.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
 			this.toolStripDropDownButton1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.local1024x768ToolStripMenuItem,
-            this.local1200x1040ToolStripMenuItem,
+            this.local1280x1024ToolStripMenuItem,
             this.network1024x768ToolStripMenuItem,
             this.network1280x1024ToolStripMenuItem});
 			this.toolStripDropDownButton1.Image = ((System.Drawing.Image)(resources.GetObject("toolStripDropDownButton1.Image")));
@@ -854,12 +854,12 @@ namespace GraphUI
 			this.local1024x768ToolStripMenuItem.Text = "Local 1024x768";
 			this.local1024x768ToolStripMenuItem.Click += new System.EventHandler(this.local1024x768ToolStripMenuItem_Click);
 			// 
-			// local1200x1040ToolStripMenuItem
+			// local1280x1024ToolStripMenuItem
 			// 
-			this.local1200x1040ToolStripMenuItem.Name = "local1200x1040ToolStripMenuItem";
-			this.local1200x1040ToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
-			this.local1200x1040ToolStripMenuItem.Text = "Local 1280x 1024";
-			this.local1200x1040ToolStripMenuItem.Click += new System.EventHandler(this.local1200x1040ToolStripMenuItem_Click);
+			this.local1280x1024ToolStripMenuItem.Name = "local1280x1024ToolStripMenuItem";
+			this.local1280x1024ToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
+			this.local1280x1024ToolStripMenuItem.Text = "Local 1280x 1024";
+			this.local1280x1024ToolStripMenuItem.Click += new System.EventHandler(this.local1280x1024ToolStripMenuItem_Click);
 			// 
 			// network1024x768ToolStripMenuItem
 			// 
@@ -1652,7 +1652,7 @@ namespace GraphUI
 			this.multiPageControl.MVControl.LoadConfig();																
 		}
 
-		private void local1200x1040ToolStripMenuItem_Click(object sender, System.EventArgs e)
+		private void local1280x1024ToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
 			this.multiPageControl.MVControl.ConfigFile = "C:\\blue-c II\\FullSourceApplikation\\Local_1280.mvp";	
 			this.multiPageControl.MVControl.LoadConfig();																

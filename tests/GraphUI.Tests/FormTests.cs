@@ -251,7 +251,7 @@ namespace GraphUI.Tests
 			Assert.False(m_form.multiPageControl.MVControl.Playing);
 			UI.Click(m_form, "local1024x768ToolStripMenuItem_Click");
 			Assert.EndsWith("Local_1024.mvp", m_form.multiPageControl.MVControl.ConfigFile);
-			UI.Click(m_form, "local1200x1040ToolStripMenuItem_Click");
+			UI.Click(m_form, "local1280x1024ToolStripMenuItem_Click");
 			Assert.EndsWith("Local_1280.mvp", m_form.multiPageControl.MVControl.ConfigFile);
 		}
 	}
