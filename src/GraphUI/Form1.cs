@@ -950,13 +950,12 @@ namespace GraphUI
 			t.Start();
 			Thread.Sleep(2200);
 
-			// save the assmebly name
-			System.Type shapeBase = typeof(GraphLibrary.SimpleRectangle);
+			// save the assembly name
 			// GLRemoteControl is built only after InitializeComponent, because it needs
 			// multiPageControl. newPage() below in turn needs m_GLRemoteControl, so these steps
 			// must stay in this order. The value passed is the full display name of the assembly
 			// that contains SimpleRectangle.
-			this.shapeAssemblyName = shapeBase.Assembly.FullName.ToString();
+			this.shapeAssemblyName = typeof(GraphLibrary.SimpleRectangle).Assembly.FullName;
 			m_GLRemoteControl = new p2p.GLRemoteControl(multiPageControl, m_ConnControl,this.shapeAssemblyName);
 
 
@@ -1213,10 +1212,9 @@ namespace GraphUI
 		
 		private void pd_Printpage(object sender, PrintPageEventArgs e)
 		{
-			Graphics g = e.Graphics;
             // Only the active page is drawn. HasMorePages is left false, so each print job
             // produces one sheet.
-            multiPageControl.ActivePage.OnPaint(g);
+            multiPageControl.ActivePage.OnPaint(e.Graphics);
 		}
 
 		private void OnConnectionChanged( Object sender, ConnectionChangedEventArgs e )
@@ -1309,7 +1307,7 @@ namespace GraphUI
 					}
 					else
 					{
-						ShapeBase shape = m_GLRemoteControl.AddShape(item.Tag.ToString(), p);
+						m_GLRemoteControl.AddShape(item.Tag.ToString(), p);
 					}
 				}
 				else
@@ -1342,7 +1340,7 @@ namespace GraphUI
 
 		public void newPage()
 		{
-			Page p = m_GLRemoteControl.AddPage();
+			m_GLRemoteControl.AddPage();
 		}
 
 		private void OnPageCreated(object sender, OnPageCreatedEventArgs e)
@@ -1536,8 +1534,7 @@ namespace GraphUI
 		
 		protected override void WndProc(ref System.Windows.Forms.Message m)
 		{   
-			int objAsInt = m.Msg;
-			switch(objAsInt)  // m.Msg)
+			switch(m.Msg)
 			{
 				// WM_EXITSIZEMOVE
 				case 0x232:  // 562
@@ -1550,10 +1547,9 @@ namespace GraphUI
 				// WM_SYSCOMMAND
 				case 0x112: // 274
 					base.WndProc(ref m);
-					objAsInt = m.WParam.ToInt32();
 					// Windows uses the low four bits of wParam for WM_SYSCOMMAND, so more than one
 					// value is matched for the same command.
-					switch( objAsInt) 
+					switch(m.WParam.ToInt32())
 					{
 						// SC_MAXIMIZE
 						case 0xF030: //61488:  
