@@ -271,7 +271,7 @@ namespace GraphUI
             }
             else
             {
-                c1 = Color.FromArgb(90, 90, 90); ;
+                c1 = Color.FromArgb(90, 90, 90);
                 c2 = Color.FromArgb(190, 190, 190);
             }
            

@@ -333,12 +333,8 @@ namespace GraphUI
             drawFormat.Alignment = StringAlignment.Near;
             drawFormat.LineAlignment = StringAlignment.Near;
 
-
-            mainFont = new Font("Arial Narrow", 10);
-
             // Divider between the title and the body, inset 10 px from each side.
             g.DrawLine(Pens.Black, new Point(r.X + 10, r.Y + 33), new Point(r.X + r.Width - 10, r.Y + 33));
-            mainFont.Dispose();
 
   
             //draw the "in edit" gizmo if it's up.

@@ -205,27 +205,24 @@ namespace GraphUI
             
         }
 
-        private void DrawRemoteSelected(Graphics f)
+        private void DrawRemoteSelected(Graphics g)
         {
             if (isRemoteSelected)
             {
-                ExtendedGraphics gr = new ExtendedGraphics(f);
-                StringFormat drawFormat_ff = new StringFormat();
-                drawFormat_ff.Alignment = StringAlignment.Near;
-                drawFormat_ff.LineAlignment = StringAlignment.Near;
-
-                mainFont = new Font("Arial Narrow", 10);
+                ExtendedGraphics gr = new ExtendedGraphics(g);
+                StringFormat drawFormat = new StringFormat();
+                drawFormat.Alignment = StringAlignment.Near;
+                drawFormat.LineAlignment = StringAlignment.Near;
 
                 //button
                 gr.FillRoundRectangle(Brushes.Orange, this.m_rectangle.Right - 30, this.m_rectangle.Bottom - 30, 30, 30, 10);
                 using (Pen redPen = new Pen(Color.Red, 3))
                     gr.DrawRoundRectangle(redPen, this.m_rectangle.Right - 30, this.m_rectangle.Bottom - 30, 30, 30, 10);
 
-                mainFont.Dispose();
                 mainFont = new Font("Wingdings", 16, FontStyle.Bold);
-                f.DrawString("I", mainFont, Brushes.Red, (float)(this.m_rectangle.Right - 27), (float)(this.m_rectangle.Bottom - 25), drawFormat_ff);
+                g.DrawString("I", mainFont, Brushes.Red, this.m_rectangle.Right - 27, this.m_rectangle.Bottom - 25, drawFormat);
                 mainFont.Dispose();
-                drawFormat_ff.Dispose();
+                drawFormat.Dispose();
             }
         }
 
