@@ -298,8 +298,7 @@ namespace GraphUI
 
             /// <summary>
             /// Moves an attached item to a new position and renumbers every item so
-            /// AttachedToShapeIndex equals its list position. Only the moved item is left selected,
-            /// and every attached shape is cast to IO here.
+            /// AttachedToShapeIndex equals its list position. Only the moved item is left selected.
             /// </summary>
             public void ChangedIndex(ShapeBase selectedShape,int index)
             {
@@ -309,9 +308,8 @@ namespace GraphUI
                                         
                foreach (ShapeBase sB in attachedShapes)
                {
-                   IO i = (IO)sB;
-                   i.AttachedToShapeIndex = attachedShapes.getShapeIndex(sB);
-                   i.IsSelected = false;  
+                   sB.AttachedToShapeIndex = attachedShapes.getShapeIndex(sB);
+                   sB.IsSelected = false;  
                }
             
                selectedShape.IsSelected = true;
@@ -534,8 +532,7 @@ namespace GraphUI
                         selectedShape.AttachedToShape.Invalidate();
                     }
                     selectedShape.AttachedToShape = this;
-                    IO i = (IO)selectedShape;
-                    i.AttachedToShapeIndex = attachedShapes.getShapeIndex(selectedShape);
+                    selectedShape.AttachedToShapeIndex = attachedShapes.getShapeIndex(selectedShape);
                     ChangeMinSize();
                     Invalidate();
                     return true;
